@@ -9,6 +9,7 @@ namespace fenmeTo
         public int Port { get; set; } = 80; // Set default to 80
         public bool IsFirstRun { get; set; } = true; // Bandera pentru prima rulare
         public bool StartWithWindows { get; set; } = true; // Opțiune pentru pornire automată cu Windows
+        public string CertificateUrl { get; set; } = ""; // Adresa de la care se descarcă certificatul
 
         // Metoda Load statică, care returnează o instanță AppConfig
         public static AppConfig Load()

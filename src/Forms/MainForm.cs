@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using fenmeTo.Enums;
 
 namespace fenmeTo.Forms
 {
@@ -65,7 +67,30 @@ namespace fenmeTo.Forms
             {
                 ShowError(ex.Message);
             }
-            StartNginx();
+
+            // Certificatul se actualizează înainte de pornirea Nginx, ca Nginx să pornească cu cel curent
+            using (CertificateStatusForm statusForm = new CertificateStatusForm())
+            {
+                statusForm.SetLoading("Se verifică actualizările certificatelor...");
+                statusForm.Shown += async (s, args) =>
+                {
+                    UpdateResult result = await Task.Run(() => CertificateUpdater.Update(config, statusForm.SetProgress));
+                    if (result == UpdateResult.Updated)
+                    {
+                        statusForm.SetSuccess("Certificatul a fost actualizat.");
+                    }
+                    else if (result == UpdateResult.NoUpdateNeeded)
+                    {
+                        statusForm.SetInfo("Certificatul este deja actualizat.");
+                    }
+                    else
+                    {
+                        statusForm.SetError("Certificatul nu a putut fi actualizat.");
+                    }
+                    StartNginx();
+                };
+                statusForm.ShowDialog(this);
+            }
         }
 
         private void btnStart_Click(object sender, EventArgs e)
