@@ -79,7 +79,7 @@ namespace fenmeTo
                 };
 
             // Start proces Nginx
-            Process.Start(startInfo);
+            Process.Start(startInfo).Dispose();
         }
     }
 }
