@@ -41,17 +41,13 @@ namespace fenmeTo
 
         // Specifică locația configurării Nginx
         public string nginxPath = @"C:\fenmeTo\nginx";  // Locația Nginx
-        /// <summary>
-        /// Static and separate from the local of the same name in ConfigureNginx, which points at
-        /// nginx.conf instead.
-        /// </summary>
         private static readonly string configFilePath = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "fenmeTo", "fenmeTo.config");
         
         public void ConfigureNginx()
         {
             string templatePath = Path.Combine(nginxPath, @"conf\nginx.conf.template");
-            string configFilePath = Path.Combine(nginxPath, @"conf\nginx.conf");
+            string nginxConfPath = Path.Combine(nginxPath, @"conf\nginx.conf");
 
             // Verificăm dacă există șablonul pentru Nginx
             if (File.Exists(templatePath))
@@ -69,7 +65,7 @@ namespace fenmeTo
                 configContent = configContent.Replace("<evvarex_port>", Port.ToString());
 
                 // Scriem configurația în fișierul nginx.conf
-                File.WriteAllText(configFilePath, configContent);
+                File.WriteAllText(nginxConfPath, configContent);
             }
             else
             {
